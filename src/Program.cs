@@ -51,8 +51,8 @@ namespace BinAdd
             try
             {
                 //Load file A and B.
-                BinaryReader readA = new BinaryReader(File.Open(fileA, FileMode.Open));
-                BinaryReader readB = new BinaryReader(File.Open(fileB, FileMode.Open));
+                using BinaryReader readA = new BinaryReader(File.Open(fileA, FileMode.Open));
+                using BinaryReader readB = new BinaryReader(File.Open(fileB, FileMode.Open));
                 
                 //Get the total length of A and B
                 int lengthA = (int)readA.BaseStream.Length;
@@ -71,7 +71,7 @@ namespace BinAdd
                 readA.Close();
 
                 //Create and write the restpart of A in C.
-                BinaryWriter writeC = new BinaryWriter(File.Create(fileC));
+                using BinaryWriter writeC = new BinaryWriter(File.Create(fileC));
                 //Write A's restpart
                 writeC.BaseStream.Write(dataAhead, 0, iLengthRestA);
 

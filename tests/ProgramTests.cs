@@ -87,6 +87,8 @@ namespace BinAdd.Tests
             Assert.DoesNotContain("Done!", output);
             Assert.NotEqual("", output.Trim());
             Assert.False(File.Exists(PathOf("C")));
+            File.Open(PathOf("A"), FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+            File.Open(PathOf("B"), FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
         }
     }
 }
