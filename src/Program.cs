@@ -83,7 +83,7 @@ namespace BinAdd
                 readB.Close();
 
                 //Change to C's end.
-                writeC.BaseStream.Position = (int)writeC.BaseStream.Length;
+                writeC.BaseStream.Position = writeC.BaseStream.Length;
 
                 //Write B at the end of C.
                 writeC.BaseStream.Write(dataBehind, 0, lengthB);
